@@ -41,7 +41,7 @@ namespace mcat
         ".c01", ".caf", ".cda", ".cdr", ".cel", ".cidb", ".cmf", ".copy", ".cpr", ".csh",
         ".cwp", ".d00", ".d01", ".dcf", ".dcm", ".dct", ".dewf", ".df2", ".dfc", ".dig",
         ".dls", ".dm", ".dmf", ".dsf", ".dsm", ".dsp", ".dss", ".dtm", ".dts", ".dvf",
-        ".DWD", ".ear", ".efa", ".efe", ".efk", ".efq", ".efs", ".efv", ".emd", ".esps",
+        ".dwd", ".ear", ".efa", ".efe", ".efk", ".efq", ".efs", ".efv", ".emd", ".esps",
         ".f2r", ".f32", ".f3r", ".f64", ".far", ".fff", ".flac", ".flp", ".fsm", ".fzb",
         ".fzf", ".fzv", ".g721", ".g723", ".g726", ".gig", ".gp5", ".gpk", ".gsm", ".ics",
         ".iff", ".ins", ".it", ".iti", ".its", ".jam", ".k25", ".k26", ".kar", ".kin",

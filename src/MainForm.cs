@@ -431,7 +431,7 @@
                 // previous catalog open.
                 MigrationHelper migrator = new MigrationHelper();
                 MigrationStatus ms = migrator.GetMigrationStatus(filename);
-                if (MigrationStatus.MigrationFailed == ms)
+                if (MigrationStatus.NotACatalog == ms)
                 {
                     MessageBox.Show(this, "This is not a mcat catalog or it is corrupted.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
@@ -538,7 +538,11 @@
 					string title = dr.GetString(dr.GetOrdinal("title"));
 					Guid   id    = dr.GetGuid(dr.GetOrdinal("id"));					
 
-                    dgvMedia.Rows.Add(new object[] { media, title, index, id });
+                    // The cells are filled before the row is added: Mono raises SelectionChanged
+                    // while adding, before Rows.Add(object[]) would fill them.
+                    DataGridViewRow row = new DataGridViewRow();
+                    row.CreateCells(dgvMedia, media, title, index, id);
+                    dgvMedia.Rows.Add(row);
 				}	
 
 				dr.Close();
@@ -742,7 +746,9 @@
 		
 				// The new row is selected on its own so the file view follows the media just
 				// added.
-				int selected_row_index = dgvMedia.Rows.Add(new object[] { mediaType, mediaTitle, mediaStorageIndex, mediaID });
+				DataGridViewRow row = new DataGridViewRow();
+				row.CreateCells(dgvMedia, mediaType, mediaTitle, mediaStorageIndex, mediaID);
+				int selected_row_index = dgvMedia.Rows.Add(row);
 				dgvMedia.Rows[selected_row_index].Selected = true;				
 			}
 

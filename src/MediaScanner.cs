@@ -118,8 +118,7 @@ namespace mcat
             {
               data = rxCompleteName.Replace(data, "");
             }
-            // Single quotes are doubled, as in an SQL string literal.
-            entry.FileInfo.Data = data.Replace("'","''");
+            entry.FileInfo.Data = data;
           }
         }
       }

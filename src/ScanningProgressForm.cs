@@ -130,17 +130,16 @@ namespace mcat
         /// </summary>
         private void OnEntryScanned(object sender, EntryScannedEventArgs e)
         {
+            if (bgw.CancellationPending) throw new OperationCanceledException();
             _detailsText = "Scanning " + e.Path;
             bgw.ReportProgress(e.Percentage);
         }
 
         private void btnClose_Click(object sender, EventArgs e)
         {
-            // Cancellation is only requested; the worker does not check for it, and the form
-            // closes with Abort straight away.
+            // Cancellation is only requested; the worker stops at its next entry, rolls back, and
+            // the form closes with Abort when it completes.
             bgw.CancelAsync();
-            this.DialogResult = DialogResult.Abort;
-            this.Close();
         }
 
         private void bgw_DoWork(object sender, DoWorkEventArgs e)
@@ -252,10 +251,15 @@ namespace mcat
                 _detailsText = "";
                 e.Result = WorkerResult.SUCCESS;
             }
+            catch (OperationCanceledException)
+            {
+                e.Result = WorkerResult.FAILURE;
+                if(_tran != null) _tran.Rollback();
+            }
             catch (DbException dbex)
             {
                 e.Result = WorkerResult.FAILURE;
-                // Only database errors roll back; the transaction is held in a field so the catch
+                // Database errors and cancellation roll back; the transaction is held in a field so the catch
                 // can reach it after it was begun in the try.
                 if(_tran != null) _tran.Rollback();
                 MessageBox.Show(dbex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Stop);
@@ -270,6 +274,7 @@ namespace mcat
         private void _bgAddScanEntry(ScanEntry se, Guid mediaID,
             DbCommand cmd, ref FileCount fc)
         {
+            if (bgw.CancellationPending) throw new OperationCanceledException();
             // The prepared command is reused for every entry; only the parameter values change
             // between executions.
             cmd.Parameters["@media_id"].Value = mediaID.ToString().ToUpper();
