@@ -8,6 +8,8 @@ namespace mcat
 		[STAThread]
 		static void Main ()
 		{
+			// Visual styles let the details list show its groups (Mono draws groups only with them).
+			Application.EnableVisualStyles ();
 			Application.Run (new MainForm ());
 		}
 	}
