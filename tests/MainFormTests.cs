@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -21,6 +23,21 @@ namespace mcat.Tests
 			Assert.Equal (catalog, again.Database);
 			Assert.Equal (catalog, Get<ToolStripMenuItem> (again, "mnuCatalogRecent").DropDownItems [0].Text);
 			again.Close ();
+		}
+
+		[Fact]
+		public void AboutShowsTheProgramVersion ()
+		{
+			MainForm form = new MainForm ();
+			form.Show ();
+			string shown = null;
+			WhenShown<AboutForm> (f => true, f => {
+				shown = string.Join ("|", f.Controls.Cast<Control> ().Select (c => c.Text));
+				f.Close ();
+			});
+			Call (form, "cmdHelpAbout", null, EventArgs.Empty);
+			Assert.Contains ("Version " + typeof (MainForm).Assembly.GetName ().Version, shown);
+			form.Close ();
 		}
 	}
 }

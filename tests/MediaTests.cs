@@ -68,6 +68,8 @@ namespace mcat.Tests
 			Assert.Equal ("EXIF", details.Groups [0].Header);
 			Assert.Contains (details.Items.Cast<ListViewItem> (), i => i.Text == "Make" && i.SubItems [1].Text == "TestCam");
 			Assert.Contains (details.Items.Cast<ListViewItem> (), i => i.SubItems [1].Text == "Don't Look");
+			Call (form, "copyAllTextToClipboardToolStripMenuItem_Click", null, EventArgs.Empty);
+			Assert.StartsWith ("EXIF", Clipboard.GetText ());
 			form.Close ();
 		}
 

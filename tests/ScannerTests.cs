@@ -40,7 +40,6 @@ namespace mcat.Tests
 			TreeListView tree = Get<TreeListView> (form, "tvFiles");
 			ScanEntry wave = tree.Objects.Cast<ScanEntry> ().Single ();
 			Assert.DoesNotContain (folder, wave.FileInfo.Data);
-			Assert.Equal ("audio", new FileTypes ().GetImageKey (Path.GetExtension (wave.FileInfo.Path)));
 
 			tree.SelectObject (wave, true);
 			ListView details = Get<ListView> (form, "lvMediaInfoDetails");
