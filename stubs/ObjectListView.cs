@@ -433,8 +433,7 @@ namespace BrightIdeasSoftware
 					_drawExpander (g, new Rectangle (x, bounds.Y, Indent, bounds.Height), _expanded.Contains (row.Model), fore);
 				x += Indent;
 				if (column != null && column.ImageGetter != null && SmallImageList != null) {
-					object key = column.ImageGetter (row.Model);
-					int image = key is int ? (int)key : SmallImageList.Images.IndexOfKey (key as string);
+					int image = SmallImageList.Images.IndexOfKey (column.ImageGetter (row.Model) as string);
 					if (image >= 0 && image < SmallImageList.Images.Count)
 						SmallImageList.Draw (g, x, bounds.Y + (bounds.Height - SmallImageList.ImageSize.Height) / 2, image);
 					x += SmallImageList.ImageSize.Width + 2;
@@ -447,10 +446,6 @@ namespace BrightIdeasSoftware
 					g.DrawImage (image, x, bounds.Y + (bounds.Height - image.Height) / 2, image.Width, image.Height);
 			} else {
 				TextFormatFlags flags = TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix;
-				if (Columns [e.ColumnIndex].TextAlign == HorizontalAlignment.Right)
-					flags |= TextFormatFlags.Right;
-				else if (Columns [e.ColumnIndex].TextAlign == HorizontalAlignment.Center)
-					flags |= TextFormatFlags.HorizontalCenter;
 				Rectangle text = new Rectangle (x, bounds.Y, bounds.Right - x - 2, bounds.Height);
 				TextRenderer.DrawText (g, _cellText (row.Model, e.ColumnIndex), Font, text, fore, flags);
 			}
@@ -483,7 +478,7 @@ namespace BrightIdeasSoftware
 		/// <summary>Only kept for the designer code: cells are never edited.</summary>
 		public bool IsEditable { get; set; }
 
-		/// <summary>For the first column: gives the key (or index) of the row's image in SmallImageList.</summary>
+		/// <summary>For the first column: gives the key of the row's image in SmallImageList.</summary>
 		public ImageGetterDelegate ImageGetter { get; set; }
 
 		/// <summary>When set, the cells show the mapped image of their value instead of text.</summary>

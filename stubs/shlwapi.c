@@ -1,9 +1,8 @@
 /*
  * Stand-in for StrFormatByteSize of Windows' Shlwapi.dll, which ScanEntry P/Invokes and Linux
- * lacks. The build puts it beside mcat.exe as libshlwapi.so. Mono maps Shlwapi.dll to
- * "./libshlwapi.so" through the dllmap in app.config: it looks beside mcat.exe first, then in the
- * working directory (a test run loads a shadow copy of mcat.exe from elsewhere). Mono finds the
- * plain name StrFormatByteSize and passes the buffer as a UTF-8 char* of bufferSize bytes.
+ * lacks. The build puts it beside mcat.exe as libshlwapi.so, and the dllmap in app.config maps
+ * Shlwapi.dll to it for Mono, which finds the plain name StrFormatByteSize and passes the buffer as
+ * a UTF-8 char* of bufferSize bytes.
  *
  * The size is written as Windows shows it: "532 bytes" below 1024, otherwise in KB, MB, GB, TB, PB
  * or EB (units of 1024) with three significant digits, truncated: "1.50 KB", "15.0 KB", "150 KB".
@@ -20,8 +19,6 @@ int64_t StrFormatByteSize (int64_t size, char *buffer, int bufferSize)
 	char fraction[3];
 	int shift = 10, unit = 0, decimals, i;
 
-	if (buffer == NULL || bufferSize <= 0)
-		return 0;
 	if (size < 1024) {
 		snprintf (buffer, bufferSize, "%lld bytes", (long long) size);
 		return (int64_t) (intptr_t) buffer;
