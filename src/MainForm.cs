@@ -200,12 +200,14 @@
 						spf.ScanPath = fb.SelectedPath;
 
 						spf.ShowDialog(this);
+						spf.Dispose();
 
 						_displayCurrentMediaContent();
 
                         _updateTagsList();
 					}
 				}
+				mf.Dispose();
             }
 
             // Increments a string.
@@ -270,6 +272,7 @@
 					{
 						_displayCurrentMediaContent();
 					}
+					spf.Dispose();
 				}
 			}
 
@@ -337,6 +340,7 @@
                         }
                     }
                 }
+                sf.Dispose();
             }
 
 		    // Shows about form.
@@ -347,6 +351,7 @@
 
                 AboutForm af = new AboutForm();
 				af.ShowDialog(this);
+				af.Dispose();
 			}
 
             #endregion
@@ -907,6 +912,7 @@
 
                     _updateTagsList();
 				}
+				mf.Dispose();
 			}
 
 			// Removes a media.
