@@ -776,7 +776,11 @@
 				dr.Read();
 
 				if (!dr.HasRows)
+				{
+					dr.Close();
+					cmd.Dispose();
 					return;
+				}
 
 				string mediaType    = dr["mtype"]      as string;
 				string mediaTitle   = dr["title"]      as string;
@@ -984,8 +988,15 @@
 				param.Value = notes;
 				cmd.Parameters.Add(param);
 
-				cmd.ExecuteNonQuery();
-			    cmd.Dispose();
+				// A failed update is disposed too; left pending, it would block every later commit.
+				try
+				{
+					cmd.ExecuteNonQuery();
+				}
+				finally
+				{
+					cmd.Dispose();
+				}
 			}
 
 			// Save window configuration.
@@ -1295,9 +1306,9 @@
 							_updateScanEntryNote(se.ID, txtNotes.Text);
 							se.Notes = txtNotes.Text;
 						}
-						catch 
+						catch (Exception utter_ex)
 						{
-							// we don't care
+							MessageBox.Show(this, utter_ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						}
 					}
 				}

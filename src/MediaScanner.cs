@@ -36,12 +36,13 @@ namespace mcat
       {
         return null;
       }
-      //Get count of all files within path.
+      //Get count of all files within path. The path itself is reported too, so it is counted
+      //beside everything below it; a file has nothing below it.
       if (firstCall)
       {
         _current = 0;
-        FileCount count = CountFiles(path);
-        _total = count.Files + count.Dirs;
+        FileCount count = Directory.Exists(path) ? CountFiles(path) : new FileCount();
+        _total = count.Files + count.Dirs + 1;
       }
       Boolean isDir = Directory.Exists(path);
       ConfigEntry cfgFileInfo = Configuration.Instance.GetConfig(KnownConfigParameters.SCAN_GETDETAILS.Parameter);
@@ -131,6 +132,8 @@ namespace mcat
           foreach (string file in Directory.GetDirectories(path))
           {
             ScanEntry fileEntry = Scan(file, false);
+            // An entry that is gone since it was listed is skipped.
+            if (fileEntry == null) continue;
             fileEntry.ParentEntry = entry;
             entry.FileInfo.Size += fileEntry.FileInfo.Size;
             entry.KList.Add(fileEntry);
@@ -138,6 +141,8 @@ namespace mcat
           foreach (string file in Directory.GetFiles(path))
           {
             ScanEntry fileEntry = Scan(file, false);
+            // An entry that is gone since it was listed is skipped.
+            if (fileEntry == null) continue;
             fileEntry.ParentEntry = entry;
             entry.FileInfo.Size += fileEntry.FileInfo.Size;
             entry.KList.Add(fileEntry);
@@ -159,8 +164,19 @@ namespace mcat
     {
       FileCount rslt = new FileCount();
       DirectoryInfo di = new DirectoryInfo(path);
-      rslt.Files = di.GetFiles("*", SearchOption.AllDirectories).Length;
-      rslt.Dirs = di.GetDirectories("*", SearchOption.AllDirectories).Length;
+      // Each level is counted on its own, so a directory that cannot be read counts as empty, as
+      // Scan records it, instead of stopping the count.
+      try
+      {
+        rslt.Files = di.GetFiles().Length;
+        foreach (DirectoryInfo sub in di.GetDirectories())
+        {
+          FileCount subCount = CountFiles(sub.FullName);
+          rslt.Files += subCount.Files;
+          rslt.Dirs += subCount.Dirs + 1;
+        }
+      }
+      catch (UnauthorizedAccessException) { }
       return rslt;
     }
   }

@@ -84,6 +84,7 @@ namespace mcat
 			} catch (Exception ex) {
 				ver = -2;
 				Trace.WriteLine (ex);
+				dbConn.Dispose ();
 			}
 
 			return ver;

@@ -211,6 +211,9 @@ namespace mcat
       }
       dr.Read();
       Guid parent = dr.GetGuid(0);
+      dr.Close();
+      dr.Dispose();
+      dbc.Dispose();
       GetPredecessors(db, parent, stack);
     }
 

@@ -155,13 +155,13 @@ namespace mcat
 
                 _phaseText = string.Format("Scanning {0} files and {1} directories", fc.Files, fc.Dirs);
                 ScanEntry se = ms.Scan(this.ScanPath, true);
-                // The root takes the temporary media ID so its children's parent_id matches the
-                // media_id used for every row until the switch to the permanent ID.
-                se.ID = data.TempMediaID;
 
                 bgw.ReportProgress(0);
                 if(se != null)
                 {
+                    // The root takes the temporary media ID so its children's parent_id matches the
+                    // media_id used for every row until the switch to the permanent ID.
+                    se.ID = data.TempMediaID;
                     _detailsText = "";
                     _phaseText = "Saving to database...";
                     _tran = this.Connection.BeginTransaction();
@@ -240,6 +240,7 @@ namespace mcat
 
                     cmd2.CommandText = SQLCode.switch_temp_mediaid_to_permanent;
                     cmd2.ExecuteNonQuery();
+                    cmd2.Dispose();
 
                     cmd.Dispose(); //release command after usage!
 

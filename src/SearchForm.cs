@@ -330,7 +330,8 @@ namespace mcat
 		}
 
 		/// <summary>
-		/// Returns the number of rows read; 0 makes the callers show "Nothing found.". The settings
+		/// Returns the number of rows read, or -1 when the query fails and its error was shown; 0
+		/// makes the callers show "Nothing found.". The settings
 		/// are saved before the query runs, so they are kept even when the query fails.
 		/// </summary>
 		private long _doSearch ()
@@ -385,41 +386,53 @@ namespace mcat
 			// leaves the results without file names.
 			dgvResults.Columns ["file_path"].Visible = !chkListOnlyDirs.Checked && !chkSearchOnlyDirs.Checked;
 
-			DbDataReader rdr = cmd.ExecuteReader ();
+			DbDataReader rdr = null;
+			try {
+				rdr = cmd.ExecuteReader ();
 
-			// GetOrdinal throws if query_search lacks any of these column names, so the query and
-			// these names must match.
-			int col_media_id = rdr.GetOrdinal ("media_id");
-			int col_media_mtype = rdr.GetOrdinal ("media_mtype");
-			int col_item_id = rdr.GetOrdinal ("item_id");
-			int col_media_storindex = rdr.GetOrdinal ("media_storindex");
-			int col_media_title = rdr.GetOrdinal ("media_title");
-			int col_dir_path = rdr.GetOrdinal ("dir_path");
-			int col_file_path = rdr.GetOrdinal ("file_path");
+				// GetOrdinal throws if query_search lacks any of these column names, so the query and
+				// these names must match.
+				int col_media_id = rdr.GetOrdinal ("media_id");
+				int col_media_mtype = rdr.GetOrdinal ("media_mtype");
+				int col_item_id = rdr.GetOrdinal ("item_id");
+				int col_media_storindex = rdr.GetOrdinal ("media_storindex");
+				int col_media_title = rdr.GetOrdinal ("media_title");
+				int col_dir_path = rdr.GetOrdinal ("dir_path");
+				int col_file_path = rdr.GetOrdinal ("file_path");
 
-			while (rdr.Read ()) {
-				results++;
-				// A NULL id becomes Guid.Empty rather than null, so the (Guid) casts in
-				// _selectAndClose always get a value.
-				Guid media_id = rdr.IsDBNull (col_media_id) ? Guid.Empty : rdr.GetGuid (col_media_id);
-				Guid item_id = rdr.IsDBNull (col_item_id) ? Guid.Empty : rdr.GetGuid (col_item_id);
-				String media_mtype = rdr.IsDBNull (col_media_mtype) ? null : rdr.GetString (col_media_mtype);
-				String media_storindex = rdr.IsDBNull (col_media_storindex) ? null : rdr.GetString (col_media_storindex);
-				String media_title = rdr.IsDBNull (col_media_title) ? null : rdr.GetString (col_media_title);
-				String dir_path = rdr.IsDBNull (col_dir_path) ? null : rdr.GetString (col_dir_path);
-				String file_path = rdr.IsDBNull (col_file_path) ? null : rdr.GetString (col_file_path);
-				dgvResults.Rows.Add (new object[]{
-					media_storindex,
-					media_title,
-					dir_path == null ? (file_path == null ? "" : Path.GetDirectoryName (file_path)) : dir_path,
-					file_path == null ? "" : Path.GetFileName (file_path),
-					media_id,
-					item_id
-				});
+				while (rdr.Read ()) {
+					results++;
+					// A NULL id becomes Guid.Empty rather than null, so the (Guid) casts in
+					// _selectAndClose always get a value.
+					Guid media_id = rdr.IsDBNull (col_media_id) ? Guid.Empty : rdr.GetGuid (col_media_id);
+					Guid item_id = rdr.IsDBNull (col_item_id) ? Guid.Empty : rdr.GetGuid (col_item_id);
+					String media_mtype = rdr.IsDBNull (col_media_mtype) ? null : rdr.GetString (col_media_mtype);
+					String media_storindex = rdr.IsDBNull (col_media_storindex) ? null : rdr.GetString (col_media_storindex);
+					String media_title = rdr.IsDBNull (col_media_title) ? null : rdr.GetString (col_media_title);
+					String dir_path = rdr.IsDBNull (col_dir_path) ? null : rdr.GetString (col_dir_path);
+					String file_path = rdr.IsDBNull (col_file_path) ? null : rdr.GetString (col_file_path);
+					dgvResults.Rows.Add (new object[]{
+						media_storindex,
+						media_title,
+						dir_path == null ? (file_path == null ? "" : Path.GetDirectoryName (file_path)) : dir_path,
+						file_path == null ? "" : Path.GetFileName (file_path),
+						media_id,
+						item_id
+					});
+				}
+
+				lblStatus.Text = string.Format ("Search finished. Found: {0} items.", results);
+			} catch (DbException ex) {
+				// An expression that the full-text engine rejects, such as "a AND", fails here.
+				results = -1;
+				lblStatus.Text = "Search failed.";
+				MessageBox.Show (this, ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+			} finally {
+				if (rdr != null)
+					rdr.Dispose ();
+				cmd.Dispose ();
+				this.UseWaitCursor = false;
 			}
-
-			lblStatus.Text = string.Format ("Search finished. Found: {0} items.", results);
-			this.UseWaitCursor = false;
 
 			return results;
 		}

@@ -15,12 +15,14 @@ namespace mcat
 		{
 			List<string> letters = new List<string>( );
 			// Get List of CD-ROM Drives
-			ManagementObjectSearcher query = new ManagementObjectSearcher( "select DeviceID from Win32_LogicalDisk where DriveType = 5" );
-			ManagementObjectCollection queryCollection = query.Get( );
-			// DriveType 5 selects optical drives only, so removable USB media never produce a
-			// title here.
-			foreach ( ManagementObject mo in queryCollection ) {
-				letters.Add( mo.Properties["DeviceID"].Value.ToString( ) );
+			using ( ManagementObjectSearcher query = new ManagementObjectSearcher( "select DeviceID from Win32_LogicalDisk where DriveType = 5" ) )
+			using ( ManagementObjectCollection queryCollection = query.Get( ) ) {
+				// DriveType 5 selects optical drives only, so removable USB media never produce a
+				// title here.
+				foreach ( ManagementObject mo in queryCollection ) {
+					using ( mo )
+						letters.Add( mo.Properties["DeviceID"].Value.ToString( ) );
+				}
 			}
 			return letters.ToArray( );
 		}
@@ -47,13 +49,16 @@ namespace mcat
 
 				// Backslashes and single quotes are escaped so the drive ID stays a valid WQL
 				// string literal.
-				ManagementObjectSearcher query = new ManagementObjectSearcher( "select VolumeName from Win32_LogicalDisk where DeviceID = '" + thisDrive.Replace( "\\", "\\\\" ).Replace( "'", "\\'" ) + "'" );
-				ManagementObjectCollection queryCollection = query.Get( );
-				foreach ( ManagementObject mo in queryCollection ) {
-					object o = mo.Properties["VolumeName"].Value;
-					// Only the first matching disk is read; a drive with no disc or no label
-					// yields an empty string.
-					return o == null ? cd_title : o.ToString( );
+				using ( ManagementObjectSearcher query = new ManagementObjectSearcher( "select VolumeName from Win32_LogicalDisk where DeviceID = '" + thisDrive.Replace( "\\", "\\\\" ).Replace( "'", "\\'" ) + "'" ) )
+				using ( ManagementObjectCollection queryCollection = query.Get( ) ) {
+					foreach ( ManagementObject mo in queryCollection ) {
+						using ( mo ) {
+							object o = mo.Properties["VolumeName"].Value;
+							// Only the first matching disk is read; a drive with no disc or no label
+							// yields an empty string.
+							return o == null ? cd_title : o.ToString( );
+						}
+					}
 				}
 			} catch { }
 			return cd_title;

@@ -1,5 +1,7 @@
 using System;
 using System.ComponentModel;
+using System.Data.Common;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -83,10 +85,25 @@ namespace mcat.Tests
 			tree.SelectObject (tree.Objects.Cast<ScanEntry> ().Last (), true);
 			Get<TextBox> (form, "txtNotes").Text = "lent to Ann";
 			Call (form, "txtNotes_Leave", null, EventArgs.Empty);
+
+			// Another program holds the catalog: the failed save is reported, and the next one is kept.
+			string caption = null;
+			using (SQLiteConnection other = new SQLiteConnection ("Data Source=" + catalog)) {
+				other.Open ();
+				using (DbCommand cmd = other.CreateCommand ()) {
+					cmd.CommandText = "BEGIN EXCLUSIVE";
+					cmd.ExecuteNonQuery ();
+				}
+				Get<TextBox> (form, "txtNotes").Text = "lent to Bob";
+				WhenShown<Form> (f => f.GetType ().Name == "MessageBoxForm", f => { caption = f.Text; f.Close (); });
+				Call (form, "txtNotes_Leave", null, EventArgs.Empty);
+			}
+			Assert.Equal ("Error", caption);
+			Call (form, "txtNotes_Leave", null, EventArgs.Empty);
 			form.Close ();
 
 			ScanEntry readme = Entries (OpenMainForm (catalog), id).Single (e => e.Title == "readme.txt");
-			Assert.Equal ("lent to Ann", readme.Notes);
+			Assert.Equal ("lent to Bob", readme.Notes);
 			Assert.True (readme.HasNotes);
 		}
 

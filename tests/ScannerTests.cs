@@ -49,6 +49,21 @@ namespace mcat.Tests
 		}
 
 		[Fact]
+		public void ScanOfAFolderOrASingleFileEndsAtItsTotal ()
+		{
+			string folder = MakeFolder ("a.txt", "a", "Sub/b.txt", "bb");
+			foreach (string path in new[] { folder, Path.Combine (folder, "a.txt") }) {
+				MediaScanner scanner = new MediaScanner ();
+				EntryScannedEventArgs last = null;
+				scanner.EntryScanned += (s, e) => last = e;
+				ScanEntry root = scanner.Scan (path, true);
+				Assert.Equal (path, root.FileInfo.Path);
+				Assert.Equal (last.Total, last.Current);
+				Assert.Equal (100, last.Percentage);
+			}
+		}
+
+		[Fact]
 		public void FileTypesAreLookedUpInLowerCaseVideoFirst ()
 		{
 			FileTypes types = new FileTypes ();

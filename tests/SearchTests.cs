@@ -1,4 +1,6 @@
 using System;
+using System.Data.Common;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -66,6 +68,22 @@ namespace mcat.Tests
 		}
 
 		[Fact]
+		public void ARejectedExpressionIsReportedAndTheNextSearchRuns ()
+		{
+			SearchForm sf = new SearchForm ();
+			sf.Connection = Connection (Catalog ());
+			sf.Show ();
+			Get<TextBox> (sf, "txtSearch").Text = "party AND";
+			string caption = null;
+			WhenShown<Form> (f => f.GetType ().Name == "MessageBoxForm", f => { caption = f.Text; f.Close (); });
+			Assert.Equal (-1L, Call (sf, "_doSearch"));
+			Assert.Equal ("Error", caption);
+			Assert.False (sf.UseWaitCursor);
+			sf.Close ();
+			Assert.Single (Search ("party"));
+		}
+
+		[Fact]
 		public void LastSearchIsRemembered ()
 		{
 			Search ("beach or party", onlyDirs: true);
@@ -93,6 +111,15 @@ namespace mcat.Tests
 			Call (form, "cmdSearch", null, EventArgs.Empty);
 			ScanEntry selected = (ScanEntry)Get<TreeListView> (form, "tvFiles").SelectedObject;
 			Assert.Equal (Path.Combine (_folder, "Holiday Videos", "party.avi"), selected.FileInfo.Path);
+
+			// Once the way to the entry is read, no reader holds the catalog against other programs.
+			using (SQLiteConnection other = new SQLiteConnection ("Data Source=" + form.Database + ";Default Timeout=1")) {
+				other.Open ();
+				using (DbCommand cmd = other.CreateCommand ()) {
+					cmd.CommandText = "BEGIN EXCLUSIVE; ROLLBACK;";
+					cmd.ExecuteNonQuery ();
+				}
+			}
 		}
 	}
 }
