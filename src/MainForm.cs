@@ -627,8 +627,7 @@
                 if (lastSelected == null) {                    
 	                foreach(ScanEntry se in tvFiles.Objects)
 	                {
-		                Guid seid = (Guid)se.ID;
-		                if (seid.Equals(id))
+		                if (se.ID.Equals(id))
 		                {
 		                    lastSelected = se;
                             tvFiles.SelectObject(lastSelected, true);
@@ -642,8 +641,7 @@
                     tvFiles.Expand(lastSelected);
                     foreach(ScanEntry se in lastSelected.Children)
 	                {
-		                Guid seid = (Guid)se.ID;
-		                if (seid.Equals(id))
+		                if (se.ID.Equals(id))
 		                {
 		                    lastSelected = se;
                             tvFiles.SelectObject(lastSelected, true);
@@ -697,12 +695,12 @@
 				param.ParameterName = "@storindex";
 				cmd.Parameters.Add(param);		
 	        
-				((SQLiteParameter)cmd.Parameters["@id"]).Value        = mediaID.ToString().ToUpper();        
-				((SQLiteParameter)cmd.Parameters["@title"]).Value     = mediaTitle;
-				((SQLiteParameter)cmd.Parameters["@notes"]).Value     = mediaNotes;
-				((SQLiteParameter)cmd.Parameters["@mtype"]).Value     = mediaType.ToUpper();
-				((SQLiteParameter)cmd.Parameters["@storage"]).Value   = mediaStorage;
-				((SQLiteParameter)cmd.Parameters["@storindex"]).Value = mediaStorageIndex;
+				cmd.Parameters["@id"].Value        = mediaID.ToString().ToUpper();        
+				cmd.Parameters["@title"].Value     = mediaTitle;
+				cmd.Parameters["@notes"].Value     = mediaNotes;
+				cmd.Parameters["@mtype"].Value     = mediaType.ToUpper();
+				cmd.Parameters["@storage"].Value   = mediaStorage;
+				cmd.Parameters["@storindex"].Value = mediaStorageIndex;
 
 				cmd.ExecuteNonQuery();
 
@@ -716,7 +714,7 @@
 				param.DbType = DbType.String;
 				param.ParameterName = "@media_id";
 				cmd.Parameters.Add(param);
-                ((SQLiteParameter)cmd.Parameters["@media_id"]).Value = mediaID.ToString().ToUpper();                
+                cmd.Parameters["@media_id"].Value = mediaID.ToString().ToUpper();                
                 cmd.ExecuteNonQuery();
 
                 cmd.CommandText = SQLCode.insert_media_tags;
@@ -732,11 +730,11 @@
 				param.ParameterName = "@tag";
 				cmd.Parameters.Add(param);
 
-                ((SQLiteParameter)cmd.Parameters["@media_id"]).Value = mediaID.ToString().ToUpper();
+                cmd.Parameters["@media_id"].Value = mediaID.ToString().ToUpper();
 
                 foreach (string tag in tags)                
                 {
-                    ((SQLiteParameter)cmd.Parameters["@tag"]).Value      = tag.Trim();
+                    cmd.Parameters["@tag"].Value      = tag.Trim();
 					cmd.ExecuteNonQuery();
                 }
 
@@ -879,7 +877,7 @@
 				        param.DbType = DbType.String;
 				        param.ParameterName = "@media_id";
 				        cmd.Parameters.Add(param);
-                        ((SQLiteParameter)cmd.Parameters["@media_id"]).Value = mediaID;
+                        cmd.Parameters["@media_id"].Value = mediaID;
                         cmd.ExecuteNonQuery();
 
                         cmd.CommandText = SQLCode.insert_media_tags;
@@ -889,7 +887,7 @@
 				        param.DbType = DbType.String;
 				        param.ParameterName = "@media_id";
 				        cmd.Parameters.Add(param);
-                        ((SQLiteParameter)cmd.Parameters["@media_id"]).Value = mediaID;
+                        cmd.Parameters["@media_id"].Value = mediaID;
 
                         param5 = cmd.CreateParameter();
 				        param5.DbType = DbType.String;
@@ -898,7 +896,7 @@
 
                         foreach(string s in tags)
                         {
-                            ((SQLiteParameter)cmd.Parameters["@tag"]).Value = s.Trim();
+                            cmd.Parameters["@tag"].Value = s.Trim();
                             cmd.ExecuteNonQuery();
                         }
 
@@ -1299,7 +1297,7 @@
 				{
 					// The database is written only when the text has really changed. The cached
 					// notes are updated only after the write succeeds.
-					if (txtNotes.Text != (string)se.Notes)
+					if (txtNotes.Text != se.Notes)
 					{
 						try
 						{

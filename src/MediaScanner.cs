@@ -95,8 +95,7 @@ namespace mcat
               {
                 sb.Append(ep.DisplayName);
                 sb.Append(":");
-                ExifUtils.Exif.ExifType exifType = ep.Type; 
-                if (exifType == ExifUtils.Exif.ExifType.Binary)
+                if (ep.Type == ExifUtils.Exif.ExifType.Binary)
                 {
                   sb.AppendLine("(binary data)");
                 }

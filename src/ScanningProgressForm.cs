@@ -300,7 +300,7 @@ namespace mcat
             // Progress is processed entries over the counted total, e.g. 37 of 250 gives 14; an
             // empty tree reports 100 instead of dividing by zero. The count can differ from the
             // walk, so the handler clamps the value to 100.
-            bgw.ReportProgress(total == 0 ? 100 : ((100 * fc.Processed) / (fc.Files + fc.Dirs)));
+            bgw.ReportProgress(total == 0 ? 100 : ((100 * fc.Processed) / total));
 
 
             // Parents are inserted before their children, depth first, so each row's parent_id
