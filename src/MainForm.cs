@@ -425,11 +425,11 @@
                 if (DialogResult.OK != dlg.ShowDialog(this))
 					return;              
 
-                _openCatalog2(dlg.FileName);
+                _openCatalogFile(dlg.FileName);
 			}
 
             // Opens a catalog from a given file path.
-            private void _openCatalog2(string filename)
+            private void _openCatalogFile(string filename)
             {
                 // The version is checked before the file is opened as the current catalog. Every
                 // outcome except "no upgrade needed", or an upgrade the user accepts, leaves the
@@ -513,7 +513,7 @@
             private void mruClick(object sender, EventArgs e)
             {
                 // The menu text is the catalog path itself.
-                _openCatalog2(((ToolStripMenuItem)sender).Text);
+                _openCatalogFile(((ToolStripMenuItem)sender).Text);
             }
 
             // Closes an opened catalog.
@@ -1071,7 +1071,7 @@
                 // The last recent catalog is reopened at start-up only if its file still exists.
                 if (File.Exists(ce.ActualValue))
                 {
-                    _openCatalog2(ce.ActualValue);                    
+                    _openCatalogFile(ce.ActualValue);                    
                 }
     		}
 
@@ -1319,7 +1319,7 @@
 				bool opened = ((null != _dbConn) && (_dbConn.State == ConnectionState.Open));
 				int numSelMedia = dgvMedia.SelectedRows.Count;
 				
-				mnuMedia.Enabled = mnuSearch.Enabled = mnuSearch2.Enabled = mnuCatalogClose.Enabled = mnuMediaAdd.Enabled = opened;                
+				mnuMedia.Enabled = mnuSearch.Enabled = mnuSearchF3.Enabled = mnuCatalogClose.Enabled = mnuMediaAdd.Enabled = opened;                
 				mnuMediaProperties.Enabled = mnuMediaRemove.Enabled = mnuMediaRescan.Enabled = opened && 0 < numSelMedia;				
                 
 				tsLabelMediaTitle.Text = (0 < numSelMedia) ? dgvMedia.SelectedRows[0].Cells["ColMediaTitle"].Value.ToString() : "";
@@ -1494,7 +1494,7 @@
 			private System.Windows.Forms.ComboBox cboTags;
 			private System.Windows.Forms.Label label2;
 			private System.Windows.Forms.Button btnFilterMediaByTag;
-			private System.Windows.Forms.ToolStripMenuItem mnuSearch2;
+			private System.Windows.Forms.ToolStripMenuItem mnuSearchF3;
 			private System.Windows.Forms.ToolStripMenuItem mnuTools;
 			private System.Windows.Forms.ToolStripMenuItem mnuToolsOptions;
 
@@ -1534,7 +1534,7 @@
 				this.mnuHelp = new System.Windows.Forms.ToolStripMenuItem();
 				this.mnuHelpHelp = new System.Windows.Forms.ToolStripMenuItem();
 				this.mnuHelpAbout = new System.Windows.Forms.ToolStripMenuItem();
-				this.mnuSearch2 = new System.Windows.Forms.ToolStripMenuItem();
+				this.mnuSearchF3 = new System.Windows.Forms.ToolStripMenuItem();
 				this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
 				this.mnuToolsOptions = new System.Windows.Forms.ToolStripMenuItem();
 				this.tsc = new System.Windows.Forms.ToolStripContainer();
@@ -1636,7 +1636,7 @@
 					this.mnuSearch,
 					this.mnuTools,
 					this.mnuHelp,
-					this.mnuSearch2});
+					this.mnuSearchF3});
 				this.mainMenu.Location = new System.Drawing.Point(0, 0);
 				this.mainMenu.Name = "mainMenu";
 				this.mainMenu.Size = new System.Drawing.Size(698, 24);
@@ -1814,14 +1814,14 @@
 				this.mnuHelpAbout.Text = "&About";
 				this.mnuHelpAbout.Click += new System.EventHandler(this.cmdHelpAbout);
 				// 
-				// mnuSearch2
+				// mnuSearchF3
 				// 
-				this.mnuSearch2.Name = "mnuSearch2";
-				this.mnuSearch2.ShortcutKeys = System.Windows.Forms.Keys.F3;
-				this.mnuSearch2.Size = new System.Drawing.Size(58, 20);
-				this.mnuSearch2.Text = "Search2";
-				this.mnuSearch2.Visible = false;
-				this.mnuSearch2.Click += new System.EventHandler(this.cmdSearch);
+				this.mnuSearchF3.Name = "mnuSearchF3";
+				this.mnuSearchF3.ShortcutKeys = System.Windows.Forms.Keys.F3;
+				this.mnuSearchF3.Size = new System.Drawing.Size(58, 20);
+				this.mnuSearchF3.Text = "Search2";
+				this.mnuSearchF3.Visible = false;
+				this.mnuSearchF3.Click += new System.EventHandler(this.cmdSearch);
 				// 
 				// mnuTools
 				// 

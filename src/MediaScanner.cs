@@ -128,14 +128,14 @@ namespace mcat
         {
           // Subdirectories are added before files. Each child's size is added, so a directory's
           // size totals every file below it.
-          foreach (string file in Directory.GetDirectories(path))
+          foreach (string dir in Directory.GetDirectories(path))
           {
-            ScanEntry fileEntry = Scan(file, false);
+            ScanEntry dirEntry = Scan(dir, false);
             // An entry that is gone since it was listed is skipped.
-            if (fileEntry == null) continue;
-            fileEntry.ParentEntry = entry;
-            entry.FileInfo.Size += fileEntry.FileInfo.Size;
-            entry.KList.Add(fileEntry);
+            if (dirEntry == null) continue;
+            dirEntry.ParentEntry = entry;
+            entry.FileInfo.Size += dirEntry.FileInfo.Size;
+            entry.KList.Add(dirEntry);
           }
           foreach (string file in Directory.GetFiles(path))
           {

@@ -45,7 +45,7 @@ namespace mcat.Tests
 			MainForm form = OpenMainForm (catalog);
 			string caption = null;
 			WhenShown<Form> (f => f.GetType ().Name == "MessageBoxForm", f => { caption = f.Text; f.Close (); });
-			Call (form, "_openCatalog2", text);
+			Call (form, "_openCatalogFile", text);
 			Assert.Equal ("Error", caption);
 			Assert.Equal (catalog, form.Database);
 			form.Close ();

@@ -63,7 +63,7 @@ namespace mcat.Tests
 		{
 			MainForm form = new MainForm ();
 			form.Show ();
-			Call (form, "_openCatalog2", catalog);
+			Call (form, "_openCatalogFile", catalog);
 			return form;
 		}
 
