@@ -331,8 +331,8 @@ namespace mcat
 
 		/// <summary>
 		/// Returns the number of rows read, or -1 when the query fails and its error was shown; 0
-		/// makes the callers show "Nothing found.". The settings
-		/// are saved before the query runs, so they are kept even when the query fails.
+		/// makes the callers show "Nothing found.". The settings are saved before the query runs,
+		/// so they are kept even when the query fails.
 		/// </summary>
 		private long _doSearch ()
 		{
